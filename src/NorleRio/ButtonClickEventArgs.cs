@@ -1,6 +1,8 @@
 using System;
 namespace NorleRio
 {
+    public delegate void ButtonClickEventHandler(object sender, ButtonClickEventArgs e);
+
     /// <summary>
     /// Event data carrying the KeyButton that was clicked.
     /// </summary>

@@ -8,7 +8,6 @@ using System.Net;
 using System.Text;
 using System.Runtime.InteropServices;
 using OpenNETCF.Net;
-using OpenNETCF.Net.NetworkInformation;
 
 
 namespace Zensania

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Microsoft.WindowsCE.Forms; 
 
 namespace Zensania {
     public class frmCustList : System.Windows.Forms.Form {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Web.Services.Protocols;
-using Microsoft.WindowsCE.Forms;
 using System.Drawing;
 using NorleRio;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using OpenNETCF;
-using OpenNETCF.Windows.Forms;
 using OpenNETCF.Net;
-using OpenNETCF.Net.NetworkInformation;
 
 namespace Zensania
 {
