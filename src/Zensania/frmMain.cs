@@ -222,7 +222,7 @@ namespace Zensania
 
 		private void btnCustomer_Click(object sender, System.EventArgs e)
 		{
-			frmCustomer frmf = new frmCustomer();
+			frmCustList frmf = new frmCustList();
 			frmf.ShowDialog();
 		}
 
@@ -239,7 +239,7 @@ namespace Zensania
 				sql.Close();
 				// The count fills the ###0 placeholder, so 12 deleted shows "Deleted 12 old
 				// customers".
-				MessageBox.Show(ct.ToString(Global.GetLang("Deleted ###0 old customers", "Effacer ###0 d'anciens clients")));
+				MessageBox.Show(ct.ToString(Global.GetLang("Deleted ###0 old customers", "Effacer ###0 d\\'anciens clients")));
 			}
 		}
 
@@ -251,12 +251,6 @@ namespace Zensania
 				return;
 			}
 			frmManifest frmf = new frmManifest();
-			frmf.ShowDialog();
-		}
-
-		private void btnPrint_Click(object sender, System.EventArgs e)
-		{
-			frmPrint frmf = new frmPrint();
 			frmf.ShowDialog();
 		}
 

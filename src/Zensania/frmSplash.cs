@@ -279,7 +279,7 @@ namespace Zensania
 			stmt1.Close();
 			// The count replaces ###0 in the message, e.g. 12 gives "Deleted 12 old customers".
 			ItemUpdate( cnt.ToString( Global.GetLang( "Deleted ###0 old customers",
-													  "Effacer ###0 d'anciens clients" ) ) );
+													  "Effacer ###0 d\\'anciens clients" ) ) );
 			UpdateLabels( "Cleanup", "", "Manifests" );
 			string str = Global.CleanUp();
 			DirectoryInfo m_dir = 

@@ -301,6 +301,24 @@ namespace Zensania.WebReference {
         public XmlPaymentType type;
     }
     
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwapps.carrier.example/tpd/tpd.xsd")]
+    public enum XmlDensity {
+        
+        UNKNOWN,
+        
+        RESIDENTIAL,
+        
+        COMMERCIAL,
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwapps.carrier.example/tpd/tpd.xsd")]
+    public enum XmlPaymentType {
+        
+        CASH,
+        
+        CHEQUE,
+    }
+    
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://wwwapps.ups.com/tpd/tpd.xsd")]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
