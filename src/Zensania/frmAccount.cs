@@ -86,7 +86,7 @@ namespace Zensania
 			this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOk.Location = new System.Drawing.Point(152, 120);
 			this.btnOk.Name = "btnOk";
-			this.btnOk.Size = new System.Drawing.Size(72, 20);
+			this.btnOk.Size = new System.Drawing.Size(72, 24);
 			this.btnOk.TabIndex = 5;
 			this.btnOk.Text = "OK";
 			// 

@@ -56,7 +56,7 @@ namespace Zensania
 			// 
 			this.btnDone.Location = new System.Drawing.Point(184, 4);
 			this.btnDone.Name = "btnDone";
-			this.btnDone.Size = new System.Drawing.Size(48, 20);
+			this.btnDone.Size = new System.Drawing.Size(48, 24);
 			this.btnDone.TabIndex = 1;
 			this.btnDone.Text = "DONE";
 			this.btnDone.Click += new System.EventHandler(this.btnDone_Click);
