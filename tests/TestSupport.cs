@@ -19,7 +19,8 @@ namespace Zensania.Tests
 		{
 			if (Global.connDb != null)
 				Global.connDb.Close();
-			File.Delete(@"\My Documents\zensania.sdf");
+			if (File.Exists(@"\My Documents\zensania.sdf"))
+				File.Delete(@"\My Documents\zensania.sdf");
 			if (Directory.Exists(Inbox))
 				foreach (string file in Directory.GetFiles(Inbox))
 					File.Delete(file);
