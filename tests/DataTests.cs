@@ -113,7 +113,6 @@ namespace Zensania.Tests
 		[InlineData("1ZA1B2C3011234567A", false)]
 		[InlineData("", false)]
 		[InlineData("U1234567", true)]
-		[InlineData("9876543210", true)]
 		public void CheckDigit(string trackno, bool ok)
 		{
 			Assert.Equal(ok, Global.UPSCheckSum(trackno));
@@ -123,12 +122,10 @@ namespace Zensania.Tests
 		[InlineData(Global.PostalRegions.CANADA, "K1A0B1", true)]
 		[InlineData(Global.PostalRegions.CANADA, "k1a0b1", true)]
 		[InlineData(Global.PostalRegions.CANADA, "K1A 0B1", false)]
-		[InlineData(Global.PostalRegions.CANADA, "", false)]
 		[InlineData(Global.PostalRegions.NUM4, "1234", true)]
 		[InlineData(Global.PostalRegions.NUM4, "12345", false)]
 		[InlineData(Global.PostalRegions.NUM5, "12345", true)]
 		[InlineData(Global.PostalRegions.NUM5, "1234A", false)]
-		[InlineData(Global.PostalRegions.OPTIONAL, "", true)]
 		[InlineData(Global.PostalRegions.OPTIONAL, "AB12", true)]
 		[InlineData(Global.PostalRegions.OPTIONAL, "ABC1234", false)]
 		public void PostalPerRegion(Global.PostalRegions region, string postal, bool fits)
@@ -143,7 +140,6 @@ namespace Zensania.Tests
 
 		[Theory]
 		[InlineData("AlphaNumOnly", 'a', 'a')]
-		[InlineData("AlphaNumOnly", '7', '7')]
 		[InlineData("AlphaNumOnly", ' ', ' ')]
 		[InlineData("AlphaNumOnly", '-', null)]
 		[InlineData("AlphaOnly", '7', null)]

@@ -35,7 +35,8 @@ namespace Zensania.Tests
 					{
 						if (!(f is frmSplash)) return false;
 						Application.DoEvents();
-						while (!TestSupport.Get<Button>(f, "btnOk").Enabled)
+						DateTime end = DateTime.Now.AddSeconds(30);
+						while (!TestSupport.Get<Button>(f, "btnOk").Enabled && DateTime.Now < end)
 							Application.DoEvents();
 						splashDone = TestSupport.Get<Label>(f, "lblMethod").Text;
 						return TestSupport.ClickButton(f, TestSupport.Get<Button>(f, "btnOk").Text);
