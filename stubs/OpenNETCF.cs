@@ -6,9 +6,9 @@ namespace OpenNETCF.Net
 	using System;
 	using System.Net.NetworkInformation;
 
-	public enum ConnectionStatus { Unknown, Connected, Disconnected }
+	public enum ConnectionStatus { Connected, Disconnected }
 
-	public enum ConnectionMode { Synchronous, Asynchronous }
+	public enum ConnectionMode { Synchronous }
 
 	public class DestinationInfo
 	{

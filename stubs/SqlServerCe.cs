@@ -71,7 +71,7 @@ namespace System.Data.SqlServerCe
 		}
 	}
 
-	public class SqlCeConnection : IDisposable
+	public class SqlCeConnection
 	{
 		internal SqliteConnection Inner;
 
@@ -97,29 +97,19 @@ namespace System.Data.SqlServerCe
 
 		public SqlCeCommand CreateCommand()
 		{
-			return new SqlCeCommand(null, this);
-		}
-
-		public void Dispose()
-		{
-			Inner.Dispose();
+			return new SqlCeCommand(this);
 		}
 	}
 
 	public class SqlCeParameter
 	{
+		internal string Name;
+
 		public SqlCeParameter(string parameterName, SqlDbType dbType)
 		{
-			ParameterName = parameterName;
+			Name = parameterName;
 		}
 
-		public SqlCeParameter(string parameterName, object value)
-		{
-			ParameterName = parameterName;
-			Value = value;
-		}
-
-		public string ParameterName { get; set; }
 		public object Value { get; set; }
 	}
 
@@ -135,37 +125,38 @@ namespace System.Data.SqlServerCe
 
 		public SqlCeParameter AddWithValue(string parameterName, object value)
 		{
-			return Add(new SqlCeParameter(parameterName, value));
+			SqlCeParameter parameter = Add(new SqlCeParameter(parameterName, SqlDbType.Variant));
+			parameter.Value = value;
+			return parameter;
 		}
 
 		public SqlCeParameter this[string parameterName]
 		{
-			get { return Items.Find(p => p.ParameterName == parameterName); }
+			get { return Items.Find(p => p.Name == parameterName); }
 		}
 	}
 
 	public class SqlCeCommand : IDisposable
 	{
 		private SqliteCommand inner;
+		private SqlCeConnection connection;
 
-		public SqlCeCommand(string commandText, SqlCeConnection connection)
+		internal SqlCeCommand(SqlCeConnection connection)
 		{
-			CommandText = commandText;
-			Connection = connection;
+			this.connection = connection;
 			Parameters = new SqlCeParameterCollection();
 		}
 
 		public string CommandText { get; set; }
-		public SqlCeConnection Connection { get; set; }
 		public SqlCeParameterCollection Parameters { get; private set; }
 
 		private SqliteCommand Prepare()
 		{
 			if (inner != null)
 				inner.Dispose();
-			inner = new SqliteCommand(SqlCeDialect.Translate(CommandText), Connection.Inner);
+			inner = new SqliteCommand(SqlCeDialect.Translate(CommandText), connection.Inner);
 			foreach (SqlCeParameter p in Parameters.Items)
-				inner.Parameters.Add(new SqliteParameter(p.ParameterName, SqlCeDialect.ToSqlite(p.Value)));
+				inner.Parameters.Add(new SqliteParameter(p.Name, SqlCeDialect.ToSqlite(p.Value)));
 			return inner;
 		}
 
@@ -194,23 +185,13 @@ namespace System.Data.SqlServerCe
 		}
 	}
 
-	public class SqlCeDataReader : IDisposable
+	public class SqlCeDataReader
 	{
 		private SqliteDataReader inner;
 
 		internal SqlCeDataReader(SqliteDataReader inner)
 		{
 			this.inner = inner;
-		}
-
-		public int FieldCount
-		{
-			get { return inner.FieldCount; }
-		}
-
-		public object this[string name]
-		{
-			get { return GetValue(GetOrdinal(name)); }
 		}
 
 		public bool Read()
@@ -221,11 +202,6 @@ namespace System.Data.SqlServerCe
 		public void Close()
 		{
 			inner.Close();
-		}
-
-		public void Dispose()
-		{
-			inner.Dispose();
 		}
 
 		public int GetOrdinal(string name)
@@ -244,11 +220,6 @@ namespace System.Data.SqlServerCe
 		public object GetValue(int i)
 		{
 			return inner.GetValue(i);
-		}
-
-		public string GetString(int i)
-		{
-			return Convert.ToString(inner.GetValue(i), CultureInfo.InvariantCulture);
 		}
 
 		public int GetInt32(int i)

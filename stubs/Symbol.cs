@@ -3,7 +3,7 @@
 // stays pending until flushed. Tracking numbers come in through each screen's KEY button instead.
 namespace Symbol
 {
-	public enum Results { SUCCESS, CANCELED, FAILURE }
+	public enum Results { SUCCESS, CANCELED }
 }
 
 namespace Symbol.Barcode
@@ -11,9 +11,9 @@ namespace Symbol.Barcode
 	using System;
 	using Symbol;
 
-	public enum ReaderDataTypes { Text, Binary }
+	public enum ReaderDataTypes { Text }
 
-	public enum ReaderDataLengths { DefaultText = 2710, MaximumLabel = 7905 }
+	public enum ReaderDataLengths { MaximumLabel = 7905 }
 
 	public class ReaderData : IDisposable
 	{
