@@ -77,6 +77,12 @@ namespace Zensania.Tests
 			{
 				frmDriver f = new frmDriver();
 				TestSupport.Call(f, "frmDriver_Load", null, EventArgs.Empty);
+				// UNLOCK takes the saved word, in any case.
+				MyAppSettings.Default["UnlockPassword"] = "OPEN";
+				Timer t = TestSupport.Answer(p => { ((frmPassword)p).txtPassword.Text = "open"; return TestSupport.ClickButton(p, "Ok"); });
+				TestSupport.Call(f, "btnUnlock_Click", null, EventArgs.Empty);
+				t.Dispose();
+				Assert.True(TestSupport.Get<TextBox>(f, "txtContract").Enabled);
 				Action<string, string> set = (box, text) => TestSupport.Get<TextBox>(f, box).Text = text;
 				set("txtContract", "1234567");
 				set("txtRetention", "9");

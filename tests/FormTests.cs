@@ -218,6 +218,9 @@ namespace Zensania.Tests
 		{
 			frmBulkScan scan = new frmBulkScan();
 			scan.Show();
+			// A good scan submits the next read; the handler stays hooked once.
+			TestSupport.Call(scan, "StartRead");
+			Assert.Equal(1, TestSupport.ReadHandlers(scan));
 			ComboBox types = TestSupport.Get<ComboBox>(scan, "cboScanType");
 			Assert.Equal(3, types.Items.Count);
 			types.SelectedIndex = 0;
@@ -351,6 +354,8 @@ namespace Zensania.Tests
 			frmDeliveryList list = new frmDeliveryList();
 			list.stopkey = key;
 			list.Show();
+			TestSupport.Call(list, "StartRead");
+			Assert.Equal(1, TestSupport.ReadHandlers(list));
 			List<string> log = Run(Keyed(Cod),
 				On("frmCODAmt", f =>
 				{
@@ -421,13 +426,26 @@ namespace Zensania.Tests
 		public void Job8_PickupKeyedAndCompleted()
 		{
 			frmRoute route = Route();
+			int handlers = 0;
 			List<string> log = Run(
 				On("frmPickup", f => { Fill(f, "GOLF"); TestSupport.ClickButton(f, "PKG"); }),
-				On("frmStopUpdate", f => { TestSupport.ClickButton(f, "KEY"); TestSupport.ClickButton(f, "DONE"); }),
+				On("frmStopUpdate", f =>
+				{
+					TestSupport.Call(f, "StartRead");
+					handlers = TestSupport.ReadHandlers(f);
+					TestSupport.ClickButton(f, "KEY");
+					TestSupport.ClickButton(f, "DONE");
+				}),
 				Keyed(Cod),
 				Press("Yes"));
 
-			TestSupport.ClickButton(route, "ADD PU");
+			// A device whose time separator is not a colon stores the package times all the same.
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+			try { TestSupport.ClickButton(route, "ADD PU"); }
+			finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+			Assert.Equal(1, handlers);
 
 			// A COD code asks no amount on a pickup.
 			Assert.DoesNotContain(log, l => l.StartsWith("frmCODAmt"));
@@ -437,6 +455,7 @@ namespace Zensania.Tests
 			SqlStmt p = Row("SELECT * FROM packages WHERE stopkey = @p0", s.fetchInt("stopkey"));
 			Assert.Equal("PU", p.fetch("status"));
 			Assert.Equal(0.0, p.fetchDouble("amtdue"));
+			Assert.Equal(DateTime.Today, p.fetchDateTime("pkgcreatetime").Date);
 		}
 
 		[Theory]

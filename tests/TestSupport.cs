@@ -45,6 +45,14 @@ namespace Zensania.Tests
 			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 		}
 
+		// How many times the form's scanner handler is hooked to its reader's ReadNotify.
+		public static int ReadHandlers(object form)
+		{
+			object reader = Get<object>(form, "MyReader");
+			Delegate d = (Delegate)reader.GetType().GetField("ReadNotify", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reader);
+			return d == null ? 0 : d.GetInvocationList().Length;
+		}
+
 		// Offers each newly shown modal form (MessageBox included) to handler until it returns true.
 		public static Timer Answer(Func<Form, bool> handler)
 		{

@@ -399,7 +399,7 @@ namespace NorleRio
 			get {return space;}
 			set 
 			{
-				if(space != value)
+				if(space != SIPControl.XFactor(value))
 				{
 					space = SIPControl.XFactor(value);
 					this.buttons.Clear();

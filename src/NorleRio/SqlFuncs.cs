@@ -190,7 +190,7 @@ namespace NorleRio {
 
         public int Add(string colName, DateTime dt) {
 
-            return Add(colName, dt.ToString("yyyyMMdd HH:mm:ss", null));
+            return Add(colName, dt.ToString("yyyyMMdd HH:mm:ss", MyCultureInfo));
         }
 
         // *** command builders ***

@@ -103,6 +103,7 @@ namespace Zensania
             {
                 ctrl.Text = dlg.txtEntry.Text;
             }
+            dlg.Dispose();
             // Focus returns to the text box whether the keypad was accepted or cancelled.
             ctrl.Focus();
         }

@@ -122,6 +122,17 @@ namespace Zensania
 			set { this["DefProvince"] = value; }
 		}
 
+		/// <summary>
+		/// The word that UNLOCK in CONFIGURATION asks for, in upper case. It is the program's
+		/// setting, changed in its config file, and Save leaves it alone.
+		/// </summary>
+		[ApplicationScopedSetting]
+		[DefaultSettingValue("GLOBAL")]
+		public string UnlockPassword
+		{
+			get { return (string) this["UnlockPassword"]; }
+		}
+
 		[UserScopedSetting]
 		[DefaultSettingValue("")]
 		public string DefCity

@@ -78,6 +78,8 @@ namespace Zensania
         {
             if ((this.MyReader != null) && (this.MyReaderData != null))
             {
+                // Unhooked first, so re-arming after a scan keeps one subscription.
+                this.MyReader.ReadNotify -= this.MyEventHandler;
                 this.MyReader.ReadNotify += this.MyEventHandler;
                 this.MyReader.Actions.Read(this.MyReaderData);
             }

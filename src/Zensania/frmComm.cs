@@ -322,11 +322,11 @@ namespace Zensania
 		{
 			bool result = true;
 
-			// Identity fields are filled here for every block and overwrite what the caller set,
-			// including version.
+			// Identity fields are filled here for every block and overwrite what the caller set;
+			// the version is the program's, as on every other request.
 			buildingScan.country = MyAppSettings.Default.CountryCode;
 			buildingScan.language = Global.Languages[(int)MyAppSettings.Default.LanguageCode];
-			buildingScan.version = 0;
+			buildingScan.version = Global.GetVersionInfo();
 			buildingScan.deviceName = Global.GetRegDeviceID();
 			buildingScan.key = Global.DMTAppKey;
 
@@ -1440,9 +1440,9 @@ namespace Zensania
 			btnSend.Enabled = false;
 			btnDone.Enabled = false;
 
-			// Without loaded status codes, scan codes could not be translated, so nothing is
-			// uploaded.
-			if ( guiList.Count == 0  )
+			// Without loaded status codes, scan codes could not be translated, and without a
+			// contract id the upload has no owner, so nothing is uploaded.
+			if ( guiList.Count == 0 || MyAppSettings.Default.Contract.Length < 2 )
 			{
 				if ( guiList.Count == 0 )
 				{

@@ -149,14 +149,17 @@ namespace Zensania {
             SqlStmt sql = new SqlStmt();
 
             listView.Items.Clear();
-            sql.Execute(sqlStr);
-            while (sql.Read()) {
-                ListViewItem newItem = new ListViewItem();
-                newItem.Text = sql.fetch("name");
-                newItem.SubItems.Add(sql.fetch("address"));
-                listView.Items.Add(newItem);
+            try {
+                sql.Execute(sqlStr);
+                while (sql.Read()) {
+                    ListViewItem newItem = new ListViewItem();
+                    newItem.Text = sql.fetch("name");
+                    newItem.SubItems.Add(sql.fetch("address"));
+                    listView.Items.Add(newItem);
+                }
+            } finally {
+                sql.Close();
             }
-            sql.Close();
         }
 
         //************************* EVENT ROUTINES **********************************

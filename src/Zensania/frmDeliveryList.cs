@@ -87,7 +87,8 @@ namespace Zensania
         {
             if (this.MyReader != null && this.MyReaderData != null)
             {
-                // Submit a read.
+                // Submit a read, with the handler hooked once however often this runs.
+                this.MyReader.ReadNotify -= this.MyEventHandler;
                 this.MyReader.ReadNotify += this.MyEventHandler;
                 this.MyReader.Actions.Read(this.MyReaderData);
             }
@@ -368,9 +369,9 @@ namespace Zensania
                     "WHERE stopkey = " + this.stopkey.ToString()
                     + " and trackno = '" + ((string) i.Tag).Replace("'", "''") + "' and status <> 'VOI'"));
 
-                s.Close();
                 Global.AddToPkgs(this.stopkey, 0, dt);
             }
+            s.Close();
 
             f.Dispose();
             f = null;

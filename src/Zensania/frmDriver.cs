@@ -152,11 +152,11 @@ namespace Zensania
       MyAppSettings.Default.URL = txtEODURL.Text;
       MyAppSettings.Default.Currency = txtCurrency.Text;
       MyAppSettings.Default.ProvRequired = chkProvRequired.Checked;
-      int nRetainDays = 0;
+      int nRetainDays = MyAppSettings.Default.Retention;
       
       try {
-        // Empty, non-numeric or out-of-range text throws, and the catch leaves nRetainDays at 0,
-        // so 0 is saved.
+        // Empty, non-numeric or out-of-range text throws, and the catch leaves nRetainDays at the
+        // saved retention, so that is kept.
         nRetainDays = Convert.ToInt32(txtRetention.Text);
       } catch {
       }
@@ -190,7 +190,7 @@ namespace Zensania
         if(frm.ShowDialog() == DialogResult.OK) {
           // ToUpper makes the match case-insensitive. Cancelling the prompt leaves every field
           // locked.
-          bUnlock = (frm.txtPassword.Text.ToUpper() == "GLOBAL");          
+          bUnlock = (frm.txtPassword.Text.ToUpper() == MyAppSettings.Default.UnlockPassword);          
         }
       }
       if(bUnlock) {

@@ -294,6 +294,7 @@ namespace Zensania
 					dlg.Dispose();
 					dlg = null;
 				}
+				st.Close();
 				// Reselects the stop that was just edited.
 				RefreshList(dSeq);
 				Global.FormBringToFront(this);

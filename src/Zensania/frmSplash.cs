@@ -321,7 +321,6 @@ namespace Zensania
 			bool addFlag = true;
 			// j starts at 2 to skip the code and sequence number.
 			int i, j = 2;
-			recs = 0; dups = 0;
 			if( keyField >= 0 )
 			{
 				string keyVal = Global.MaxLength( words[keyField+2], 

@@ -234,14 +234,15 @@ namespace Zensania
 		}
 
 		/// <summary>
-		/// Hooks ReadNotify each time a read is submitted. StopRead unhooks it, and the read
-		/// handler calls this again after each good scan.
+		/// Hooks ReadNotify once, unhooking it first, each time a read is submitted. StopRead
+		/// unhooks it, and the read handler calls this again after each good scan.
 		/// </summary>
 		private void StartRead()
 		{
 			if ((MyReader != null) &&
 				(MyReaderData != null))
 			{
+				MyReader.ReadNotify -= MyEventHandler;
 				MyReader.ReadNotify += MyEventHandler;
 				// Submit a read.
 				MyReader.Actions.Read(MyReaderData);             
@@ -571,11 +572,10 @@ namespace Zensania
 						}
 
 						pg.ExecuteNonQuery(cmd.BuildUpdate("UPDATE packages", "WHERE stopkey = " + stopkey.ToString() + " and trackno = '" + ((string)li.Tag).Replace("'", "''") + "' and status <> 'VOI'"));
-
-						pg.Close();
 							
 						Global.AddToPkgs(stopkey, 0, modtime);
 					}
+					pg.Close();
 				}
 				else
 				{
@@ -652,9 +652,8 @@ namespace Zensania
 						da.ExecuteNonQuery(cmd.BuildUpdate("UPDATE packages", "WHERE stopkey = " + stopkey.ToString() + " and status <> 'VOI' and trackno = '" + trackno.Replace("'", "''") + "'"));
 	
 						Global.AddToPkgs(stopkey, 0, modtime);
-
-						da.Close();
 					}
+					da.Close();
 				}
 			}
 
