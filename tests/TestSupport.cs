@@ -48,8 +48,7 @@ namespace Zensania.Tests
 		// How many times the form's scanner handler is hooked to its reader's ReadNotify.
 		public static int ReadHandlers(object form)
 		{
-			object reader = Get<object>(form, "MyReader");
-			Delegate d = (Delegate)reader.GetType().GetField("ReadNotify", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reader);
+			Delegate d = Get<Delegate>(Get<object>(form, "MyReader"), "ReadNotify");
 			return d == null ? 0 : d.GetInvocationList().Length;
 		}
 

@@ -399,9 +399,10 @@ namespace NorleRio
 			get {return space;}
 			set 
 			{
-				if(space != SIPControl.XFactor(value))
+				int scaled = SIPControl.XFactor(value);
+				if(space != scaled)
 				{
-					space = SIPControl.XFactor(value);
+					space = scaled;
 					this.buttons.Clear();
 					InitButtons();
 				}
