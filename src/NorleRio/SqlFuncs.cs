@@ -36,8 +36,7 @@ namespace NorleRio {
 
             public void FromDateTime(string tmdt, string format) {
                 CultureInfo myCultureInfo = new CultureInfo("en-US");
-                DateTime temp = DateTime.ParseExact(tmdt, format, myCultureInfo);
-                FromDateTime(temp);
+                FromDateTime(DateTime.ParseExact(tmdt, format, myCultureInfo));
             }
 
             public DateTime ToDateTime() {
@@ -130,7 +129,7 @@ namespace NorleRio {
             String sTemp;
             int colIndex = FindIndex(colName);
             if (colIndex != -1) {
-                sTemp = (String) ValueList[colIndex];
+                sTemp = ValueList[colIndex];
             } else {
                 sTemp = "";
             }
@@ -234,7 +233,7 @@ namespace NorleRio {
                 }
                 sCmd += FieldFixUp(ColumnList[i]) + "=";
                 sVal = ValueList[i];
-                if ((bool)QuotedList[i] || sVal.Length == 0) {
+                if (QuotedList[i] || sVal.Length == 0) {
                     sCmd += "'" + FixUp(sVal) + "'";
                 } else {
                     sCmd += sVal;
@@ -271,7 +270,7 @@ namespace NorleRio {
                     sCmd += ", ";
                 }
                 sVal = ValueList[i];
-                if ((bool)QuotedList[i] || sVal.Length == 0) {
+                if (QuotedList[i] || sVal.Length == 0) {
                     sCmd += "'" + FixUp(sVal) + "'";
                 } else {
                     sCmd += sVal;

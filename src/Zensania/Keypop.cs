@@ -88,8 +88,7 @@ namespace Zensania
                     {
                         if (keypop.ctrl.Tag.GetType() == typeof(string))
                         {
-                            int n = Convert.ToInt32(keypop.ctrl.Tag);
-                            dlg.entryType = (EntryType)n;
+                            dlg.entryType = (EntryType)Convert.ToInt32(keypop.ctrl.Tag);
                         }
                     }
                     if (keypop.passFlag)

@@ -34,8 +34,7 @@ namespace Zensania
         public frmBulkScan()
         {
             this.InitializeComponent();
-            Global.LangTrans[] list = new Global.LangTrans[] { new Global.LangTrans(this.lblBuildingScan, "SCAN GLOBAL"), new Global.LangTrans(this, "SCAN GLOBAL"), new Global.LangTrans(this.btnDone, "COMP"), new Global.LangTrans(this.lblScanType, "TYPE DE SCAN"), new Global.LangTrans(this.lblTrackingNumbers, "NO DE SUIVI") };
-            Global.TransDialog(list);
+            Global.TransDialog(new Global.LangTrans[] { new Global.LangTrans(this.lblBuildingScan, "SCAN GLOBAL"), new Global.LangTrans(this, "SCAN GLOBAL"), new Global.LangTrans(this.btnDone, "COMP"), new Global.LangTrans(this.lblScanType, "TYPE DE SCAN"), new Global.LangTrans(this.lblTrackingNumbers, "NO DE SUIVI") });
             this.keybd = new Keypop();
             this.keybd.Add(this.txtLoop, Global.GetLang("LOOP ID", "BOUCLE"));
             this.keybd.Add(this.txtDetail, Global.GetLang("DETAIL", "DETAIL"));

@@ -252,7 +252,7 @@ namespace Zensania
 				System.Net.IPHostEntry host = System.Net.Dns.GetHostEntry(hostName);
 				string ip = host.AddressList[0].ToString();
 
-				string[] ipaddy = (ip).Split('.');
+				string[] ipaddy = ip.Split('.');
 
 				if (ipaddy[0]=="169")
 				{
@@ -285,9 +285,8 @@ namespace Zensania
 			// requested.
 			if (!IsDeviceCradled() && connMgr.Status != ConnectionStatus.Connected)
 			{
-				DestinationInfoCollection destinationInfoCollection = connMgr.EnumDestinations();
 				// Only the first destination whose description matches the setting is tried.
-				foreach (DestinationInfo dest in destinationInfoCollection)
+				foreach (DestinationInfo dest in connMgr.EnumDestinations())
 				{
 					if (dest.Description == MyAppSettings.Default.Connection)
 					{

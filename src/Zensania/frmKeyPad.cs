@@ -26,8 +26,7 @@ namespace Zensania
         public frmKeyPad()
         {
             this.InitializeComponent();
-            Global.LangTrans[] list = new Global.LangTrans[] { new Global.LangTrans(this.btnCancel, "Annuler"), new Global.LangTrans(this, "CLAVIER") };
-            Global.TransDialog(list);
+            Global.TransDialog(new Global.LangTrans[] { new Global.LangTrans(this.btnCancel, "Annuler"), new Global.LangTrans(this, "CLAVIER") });
 
             this.sipKeys.Rows.Add(new ButtonRow(new string[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0" }, 11, 0));
             this.sipKeys.Rows.Add(new ButtonRow(new string[] { "Q", "W", "E", "R", "T", "Y", "U", "I", "O", "P" }, 11, 21));

@@ -23,8 +23,7 @@ namespace Zensania
         {
             this.InitializeComponent();
             // Only the Cancel caption gets a translation here.
-            Global.LangTrans[] list = new Global.LangTrans[] { new Global.LangTrans(this.btnCancel, "Annuler") };
-            Global.TransDialog(list);
+            Global.TransDialog(new Global.LangTrans[] { new Global.LangTrans(this.btnCancel, "Annuler") });
             this.keybd = new Keypop();
             this.keybd.Add(this.txtPassword, Global.GetLang("PASSWORD", "PASSWORD"), true);
         }

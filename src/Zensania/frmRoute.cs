@@ -156,7 +156,7 @@ namespace Zensania
             this.Controls.Add(this.imgDnButton);
 
 
-			Global.LangTrans[] translist = {new Global.LangTrans((Control)this.lblRoute,"LIST DE ROUTE"),     
+			Global.LangTrans[] translist = {new Global.LangTrans(this.lblRoute,"LIST DE ROUTE"),     
 											new Global.LangTrans(this,"LIST DE ROUTE")};
 
 			Global.TransDialog(translist);

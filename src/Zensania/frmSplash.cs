@@ -367,7 +367,6 @@ namespace Zensania
 				}
 				stmt1.Close();
 			}
-			string upd;
 			if( addFlag )
 			{
 				recs++;
@@ -399,8 +398,7 @@ namespace Zensania
 									 true, false );
 					j++;
 				}
-				upd = sqlStmt.BuildInsert( "INSERT INTO " + tableName );
-				stmt1.ExecuteNonQuery( upd );
+				stmt1.ExecuteNonQuery( sqlStmt.BuildInsert( "INSERT INTO " + tableName ) );
 			}
 		}
 		// ------------------------------------------

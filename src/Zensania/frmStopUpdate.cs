@@ -535,14 +535,14 @@ namespace Zensania
 					pg.Execute("SELECT * FROM packages WHERE stopkey = " + stopkey.ToString() + " and trackno = '" + fee.lblTrackNo.Text.Replace("'", "''") + "' and status <> 'VOI'");
 					pg.Read();
 					fee.Text = Global.GetLang("@PICKUP PACKAGE EDIT", "EDITER @PICKUP");
-					fee.amtdue = (double)pg.fetchDouble("declaredval");
-					fee.collect = (double)pg.fetchDouble("amtcol");
+					fee.amtdue = pg.fetchDouble("declaredval");
+					fee.collect = pg.fetchDouble("amtcol");
 
 					DateTime modtime = DateTime.Now;
 
                     NorleRio.SqlHelper cmd = new NorleRio.SqlHelper();
                     DialogResult dlgRes = fee.ShowDialog();
-					double dval = (double)fee.amtdue, dcol = (double)fee.collect;
+					double dval = fee.amtdue, dcol = fee.collect;
 					fee.Dispose();
 					fee = null;
 
@@ -643,7 +643,7 @@ namespace Zensania
                         cmd.Add("remarks", remarks);
                         // When no amount was due, the collected amount also becomes the amount
                         // due.
-                        if ((double)da.fetchDouble("amtdue") == 0)
+                        if (da.fetchDouble("amtdue") == 0)
                         {
                             cmd.Add("amtdue", dcol);
                         }
