@@ -119,14 +119,14 @@ namespace Zensania
             stmt.Execute("SELECT * FROM statuscodes WHERE dropdown = 3 ORDER BY disporder");
             while (stmt.Read())
             {
-                string str = stmt.fetchFull("guidisplay");
+                string code = stmt.fetchFull("guidisplay");
                 // Padding to six then cutting to six gives every item a fixed-width suffix, e.g.
                 // "LOA" becomes " - LOA   ". SelectedIndexChanged reads the code from the last six
                 // characters, so this width must stay in step with it.
-                str = str + "      ";
-                str = str.Substring(0, 6);
-                str = " - " + str;
-                this.cboScanType.Items.Add(stmt.fetch("description") + str);
+                code = code + "      ";
+                code = code.Substring(0, 6);
+                code = " - " + code;
+                this.cboScanType.Items.Add(stmt.fetch("description") + code);
                 // guiList stays parallel to the combo items, so SelectedIndex finds the full,
                 // untruncated code here.
                 this.guiList.Add(stmt.fetchFull("guidisplay"));
@@ -154,10 +154,10 @@ namespace Zensania
             }
             else
             {
-                string str = this.guiList[this.cboScanType.SelectedIndex].ToString();
+                string statusCode = this.guiList[this.cboScanType.SelectedIndex].ToString();
                 // LOA scans need a loop ID of exactly three characters after trimming; other types
                 // skip this check.
-                if (str.Substring(0, 3) == "LOA" && txtLoop.Text.Trim().Length != 3)
+                if (statusCode.Substring(0, 3) == "LOA" && txtLoop.Text.Trim().Length != 3)
                 {
                     MessageBox.Show(Global.GetLang("Please Enter Loop ID", "Please Enter Loop ID"), Global.GetLang("Invalid Loop ID", "Boucle invalide"));
                     Global.FormBringToFront(this);
@@ -175,7 +175,7 @@ namespace Zensania
                     SqlStmt stmt = new SqlStmt();
                     SqlHelper helper = new SqlHelper();
                     helper.Add("contractid", MyAppSettings.Default.Contract);
-                    if (str.Substring(0, 3) == "LOA")
+                    if (statusCode.Substring(0, 3) == "LOA")
                     {
                         helper.Add("loopid", this.txtLoop.Text);
                         helper.Add("details", this.txtDetail.Text);
@@ -185,9 +185,9 @@ namespace Zensania
                         helper.Add("loopid", MyAppSettings.Default.LoopId);
                     }
                     helper.Add("trackno", scanStr);
-                    helper.Add("status", str, true, false);
+                    helper.Add("status", statusCode, true, false);
                     helper.Add("scantime", DateTime.Now);
-                    if (str.Substring(0, 3) == "FDD" || str.Substring(0, 3) == "LOA")
+                    if (statusCode.Substring(0, 3) == "FDD" || statusCode.Substring(0, 3) == "LOA")
                     {
                         helper.Add("futuredate", this.dtpDate.Value);
                     }
@@ -242,13 +242,13 @@ namespace Zensania
             pad.SetCaption("Enter tracking no.");
             DialogResult result = pad.ShowDialog();
             // The typed text is read before the pad is disposed.
-            string text = pad.txtEntry.Text;
+            string trackNo = pad.txtEntry.Text;
             pad.Dispose();
             pad = null;
             Global.FormBringToFront(this);
             if (result == DialogResult.OK)
             {
-                this.ProcessScan(text);
+                this.ProcessScan(trackNo);
             }
         }
 

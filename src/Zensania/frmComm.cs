@@ -564,7 +564,7 @@ namespace Zensania
 			// Setup package information
 			Zensania.WebReference.XmlFinalPackage[] finalPackageArray = new Zensania.WebReference.XmlFinalPackage[packageCount];
 
-			int packageCount2 = 0;
+			int packageIndex = 0;
 
 			pstmt.Execute("SELECT * FROM packages WHERE stopkey=" + sk);
 
@@ -597,7 +597,7 @@ namespace Zensania
 					finalPackage.declaredValue.amount = (decimal) pstmt.fetchDouble( "declaredval" );
 				}
 				
-				finalPackageArray[packageCount2++] = finalPackage;
+				finalPackageArray[packageIndex++] = finalPackage;
 			}
 			pickStop.packages = finalPackageArray;
 
@@ -867,7 +867,7 @@ namespace Zensania
 
 			// Setup package information
 			Zensania.WebReference.XmlFinalPackage[] finalPackageArray = new Zensania.WebReference.XmlFinalPackage[packageCount];
-			int packageCount2 = 0;
+			int packageIndex = 0;
 
 			pstmt.Execute("SELECT * FROM packages WHERE stopkey=" + sk);
 
@@ -911,7 +911,7 @@ namespace Zensania
 					finalPackage.trackNumType = "ANY";
 				}
 			
-				finalPackageArray[packageCount2++] = finalPackage;
+				finalPackageArray[packageIndex++] = finalPackage;
 			}
 			finalStop.packages = finalPackageArray;
 
@@ -1010,27 +1010,27 @@ namespace Zensania
 
 			// Setup package information
 			Zensania.WebReference.XmlPackage[] packageArray = new Zensania.WebReference.XmlPackage[packageCount];
-			int packageCount2 = 0;
+			int packageIndex = 0;
 
 			pstmt.Execute("SELECT * FROM packages WHERE stopkey=" + sk);
 
 			while ( pstmt.Read() )
 			{
-				Zensania.WebReference.XmlPackage finalPackage = new Zensania.WebReference.XmlPackage();
-				finalPackage.declaredValue = new Zensania.WebReference.XmlMonetaryValue();
-				finalPackage.declaredValue.amount = (decimal) pstmt.fetchDouble( "declaredval" );
-				finalPackage.declaredValue.currency = MyAppSettings.Default.Currency;
-				finalPackage.paymentDue = new Zensania.WebReference.XmlMonetaryValue();
-				finalPackage.paymentDue.amount = (decimal) pstmt.fetchDouble( "amtdue" );
-				finalPackage.paymentDue.currency = MyAppSettings.Default.Currency;
-				finalPackage.shipperAccount = pstmt.fetch( "account" );
-				finalPackage.trackingNumber = pstmt.fetch( "trackno" );
-				if ( finalPackage.trackingNumber[0]== 'U')
+				Zensania.WebReference.XmlPackage plannedPackage = new Zensania.WebReference.XmlPackage();
+				plannedPackage.declaredValue = new Zensania.WebReference.XmlMonetaryValue();
+				plannedPackage.declaredValue.amount = (decimal) pstmt.fetchDouble( "declaredval" );
+				plannedPackage.declaredValue.currency = MyAppSettings.Default.Currency;
+				plannedPackage.paymentDue = new Zensania.WebReference.XmlMonetaryValue();
+				plannedPackage.paymentDue.amount = (decimal) pstmt.fetchDouble( "amtdue" );
+				plannedPackage.paymentDue.currency = MyAppSettings.Default.Currency;
+				plannedPackage.shipperAccount = pstmt.fetch( "account" );
+				plannedPackage.trackingNumber = pstmt.fetch( "trackno" );
+				if ( plannedPackage.trackingNumber[0]== 'U')
 				{
-					finalPackage.trackNumType = "ANY";
+					plannedPackage.trackNumType = "ANY";
 				}
 				
-				packageArray[packageCount2++] = finalPackage;
+				packageArray[packageIndex++] = plannedPackage;
 			}
 			delStop.packages = packageArray;
 
