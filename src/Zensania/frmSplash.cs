@@ -454,7 +454,6 @@ namespace Zensania
 			if( File.Exists( fileName ) )
 			{
 				SqlStmt stmt1 = new SqlStmt();
-				NorleRio.SqlHelper updStmt = new NorleRio.SqlHelper();
 
 				DidCust =  false;
 				OK = true;
@@ -495,7 +494,6 @@ namespace Zensania
 					string selStmt = "SELECT * FROM customer" +
 						" ORDER BY name,createdate";
 					stmt1.Execute( selStmt );
-					new System.Globalization.CultureInfo( "en-US" );
 					ArrayList	deleteList = new ArrayList();
 					while( stmt1.Read() )
 					{
